@@ -23,10 +23,8 @@ namespace VisitorManagementAPI
         // This method gets called by the runtime. Use this method to add services to the container.
         public void ConfigureServices(IServiceCollection services)
         {
-            services.AddDbContext<centraldbContext>(options => options.UseMySql(Configuration.GetConnectionString("DefaultConnection"), mysqlOptions =>
-            {
-                mysqlOptions.ServerVersion(new Version(5, 7, 21),Pomelo.EntityFrameworkCore.MySql.Infrastructure.ServerType.MySql);
-            }),
+            services.AddDbContext<centraldbContext>(options => options.UseMySql(Configuration.GetConnectionString("DefaultConnection"),
+                ServerVersion.Create(new Version(5, 7, 21), Pomelo.EntityFrameworkCore.MySql.Infrastructure.ServerType.MySql)),
                            ServiceLifetime.Scoped,  //scoped lifetime
                            ServiceLifetime.Scoped//scoped DbContext lifetime
                            );

@@ -35,7 +35,7 @@ namespace VisitorManagementAPI.Controllers
             }
             if(!visitor.Authun.Equals(_configuration["AuthSettings:Username"]) || !visitor.Authpw.Equals(_configuration["AuthSettings:Password"]))
             {
-                return Forbid();
+                return StatusCode(StatusCodes.Status403Forbidden);
             }
             try
             {

@@ -115,7 +115,7 @@ namespace VisitorManagementAPI.Services
             }
             catch (DbUpdateException e)
             {
-                if(((MySql.Data.MySqlClient.MySqlException)e.InnerException).Number == 1452)
+                if(((MySqlConnector.MySqlException)e.InnerException).Number == 1452)
                 {
                     string pth = await Utilities.UploadFile(visitor.File, "visitorimages").ConfigureAwait(false);
 

@@ -1,0 +1,21 @@
+using VisitorManagementAPI.Models;
+
+namespace VisitorManagementAPI.DTOs
+{
+    public class LocationDTO
+    {
+        public int Id { get; set; }
+        public int Locationid { get; set; }
+        public int Companyid { get; set; }
+
+        public static LocationDTO GetLocationDTOFromisitorAttendance(VisitorAttendance attendance)
+        {
+            return new LocationDTO()
+            {
+                Id = attendance.LocationNavigation.Id,
+                Locationid = attendance.LocationNavigation.Locationid,
+                Companyid = attendance.LocationNavigation.Companyid
+            };
+        }
+    }
+}
