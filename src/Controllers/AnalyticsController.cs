@@ -33,7 +33,7 @@ namespace VisitorManagementAPI.Controllers
             {
                 return BadRequest();
             }
-            if(!visitor.Authun.Equals(_configuration["AuthSettings:Username"]) || !visitor.Authpw.Equals(_configuration["AuthSettings:Password"]))
+            if(!Equals(visitor.Authun, _configuration["AuthSettings:Username"]) || !Equals(visitor.Authpw, _configuration["AuthSettings:Password"]))
             {
                 return StatusCode(StatusCodes.Status403Forbidden);
             }

@@ -18,7 +18,11 @@ namespace VisitorManagementAPI.Services
                 {
                     return null;
                 }
-                var fileExt = Path.GetExtension(file.FileName);
+                var fileExt = Path.GetExtension(file.FileName).ToLowerInvariant();
+                if (!new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(fileExt))
+                {
+                    return null;
+                }
                 var fileName = Path.GetFileNameWithoutExtension(generateFileName()) + fileExt;
                 var filePath = Path.Combine("wwwroot", folderPath, fileName);
 

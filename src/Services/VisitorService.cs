@@ -53,6 +53,7 @@ namespace VisitorManagementAPI.Services
                     .ConfigureAwait(false);
 
                     VisitorAttendance va = await context.VisitorAttendance
+                    .Where(v => v.Visitornic == nic.Nic)
                     .OrderByDescending(v => v.Id)
                     .AsNoTracking()
                     .FirstOrDefaultAsync()                    
@@ -152,6 +153,10 @@ namespace VisitorManagementAPI.Services
                     {
                         throw new Exception();
                     }
+                }
+                else
+                {
+                    throw;
                 }
             }
         }

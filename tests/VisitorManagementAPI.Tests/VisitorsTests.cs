@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Json;
@@ -18,7 +19,7 @@ namespace VisitorManagementAPI.Tests
         private readonly ApiFixture api;
         public VisitorsTests(ApiFixture api) => this.api = api;
 
-        private Task<HttpResponseMessage> CheckIn(int company, int counterNumber, String nic, String name, byte[] photo)
+        private Task<HttpResponseMessage> CheckIn(int company, int counterNumber, String nic, String name, byte[] photo, String fileName = "photo.jpg")
         {
             var form = new MultipartFormDataContent
             {
@@ -30,7 +31,7 @@ namespace VisitorManagementAPI.Tests
             };
             if (photo != null)
             {
-                form.Add(new ByteArrayContent(photo), "File", "photo.jpg");
+                form.Add(new ByteArrayContent(photo), "File", fileName);
             }
             return api.Client.PostAsync("/Visitors", form);
         }
@@ -64,15 +65,31 @@ namespace VisitorManagementAPI.Tests
         }
 
         [Fact]
-        public async Task Post_ToAnUnknownCounter_Returns400AndRegistersNobody()
+        public async Task Post_StoresNoPhotoWithAPageExtension()
         {
             var counter = await api.NewCounter(1);
             var nic = ApiFixture.NewNic();
 
+            var response = await CheckIn(counter.Companyid, 1, nic, "Page", new byte[] { 60, 98, 62 }, "photo.html");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Null(await api.WithContext(c => c.Visitors.Where(v => v.Nic == nic).Select(v => v.Imagepath).SingleAsync()));
+        }
+
+        [Fact]
+        public async Task Post_ToAnUnknownCounterOrWithATooLongNic_Returns400AndStoresNothing()
+        {
+            var counter = await api.NewCounter(1);
+            var nic = ApiFixture.NewNic();
+            var longNic = nic + "123456789";
+
             var response = await CheckIn(counter.Companyid, 2, nic, "Nobody", null);
+            var tooLong = await CheckIn(counter.Companyid, 1, longNic, "Nobody", null);
 
             Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
             Assert.False(await api.WithContext(c => c.Visitors.AnyAsync(v => v.Nic == nic)));
+            Assert.Equal(HttpStatusCode.BadRequest, tooLong.StatusCode);
+            Assert.False(await api.WithContext(c => c.VisitorAttendance.AnyAsync(v => v.Company == counter.Companyid)));
         }
 
         [Fact]
@@ -88,6 +105,19 @@ namespace VisitorManagementAPI.Tests
             Assert.Equal(HttpStatusCode.NotFound, await CheckNic(restricted.Nic, 0, own.Companyid));
             Assert.Equal(HttpStatusCode.OK, await CheckNic(open.Nic, 0, other.Companyid));
             Assert.Equal(HttpStatusCode.NotFound, await CheckNic(ApiFixture.NewNic(), 0, own.Companyid));
+        }
+
+        [Fact]
+        public async Task Get_GivesTheVisitorsOwnLatestVisit()
+        {
+            var counter = await api.NewCounter(1);
+            var yesterday = DateTime.Today.AddDays(-1).AddHours(10);
+            var earlier = await api.Add(new Visitors { Nic = ApiFixture.NewNic(), Name = "Earlier", VisitorAttendance = new List<VisitorAttendance> { ApiFixture.Visit(counter, yesterday.AddDays(-1)), ApiFixture.Visit(counter, yesterday) } });
+            await api.Add(new Visitors { Nic = ApiFixture.NewNic(), Name = "Later", VisitorAttendance = new List<VisitorAttendance> { ApiFixture.Visit(counter, DateTime.Today.AddHours(9)) } });
+
+            var response = await api.Send(HttpMethod.Get, "/Visitors", new VisitorCheckNICDTO { Nic = earlier.Nic, company = counter.Companyid, Authun = api.Authun, Authpw = api.Authpw });
+
+            Assert.Equal(yesterday, (await response.Content.ReadFromJsonAsync<VisitorCheckNICDTO>()).LatestDateTime);
         }
 
         [Fact]
