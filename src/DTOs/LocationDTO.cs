@@ -8,7 +8,7 @@ namespace VisitorManagementAPI.DTOs
         public int Locationid { get; set; }
         public int Companyid { get; set; }
 
-        public static LocationDTO GetLocationDTOFromisitorAttendance(VisitorAttendance attendance)
+        public static LocationDTO GetLocationDTOFromVisitorAttendance(VisitorAttendance attendance)
         {
             return new LocationDTO()
             {

@@ -29,7 +29,7 @@ namespace VisitorManagementAPI.DTOs
                 Id = attendance.Id,
                 Visitornic = attendance.Visitornic,
                 VisitornicNavigation = VisitorDTO.GetVisitorDTOFromVisitorAttendance(attendance),
-                Locations = LocationDTO.GetLocationDTOFromisitorAttendance(attendance)
+                Locations = LocationDTO.GetLocationDTOFromVisitorAttendance(attendance)
             };
         }
     }
