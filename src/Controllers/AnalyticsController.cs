@@ -44,7 +44,7 @@ namespace VisitorManagementAPI.Controllers
                 var counters = await _context.Location.CountAsync(v => v.Companyid == visitor.company);
                 var Cfd = _context.VisitorAttendance.Where(v => (v.Date.Month == DateTime.Today.Month && v.Date.Year == DateTime.Today.Year && v.Company == visitor.company)).GroupBy(v => v.Date.Date).Select(g => new { date = g.Key, count = g.Count() });
                 var hc = _context.VisitorAttendance.Where(v => (v.Date.Date.Equals(DateTime.Today.Date) && v.Date.Month.Equals(DateTime.Today.Month) && v.Date.Year.Equals(DateTime.Today.Year) && v.Company == visitor.company)).GroupBy(v => v.Date.Hour).Select(g => new { hour = g.Key, count = g.Count() });
-                var sevendys = _context.VisitorAttendance.Where(v => v.Date < DateTime.Today && v.Date >= DateTime.Today.AddDays(-30) && v.Company == visitor.company).GroupBy(v => v.Date.Date).Select(g => new { date = g.Key, count = g.Count() });
+                var lastthirtydays = _context.VisitorAttendance.Where(v => v.Date < DateTime.Today && v.Date >= DateTime.Today.AddDays(-30) && v.Company == visitor.company).GroupBy(v => v.Date.Date).Select(g => new { date = g.Key, count = g.Count() });
                 var counts = new Dictionary<int, int>();
                 var hcounts = new Dictionary<int, int>();
                 var lcounts = new Dictionary<DateTime, int>();
@@ -56,7 +56,7 @@ namespace VisitorManagementAPI.Controllers
                 {
                     hcounts.Add(x.hour, x.count);
                 }
-                foreach (var x in sevendys)
+                foreach (var x in lastthirtydays)
                 {
                     lcounts.Add(x.date, x.count);
                 }
