@@ -116,7 +116,7 @@ namespace VisitorManagementAPI.Services
             }
             catch (DbUpdateException e)
             {
-                if(((MySqlConnector.MySqlException)e.InnerException).Number == 1452)
+                if(((MySqlConnector.MySqlException)e.InnerException).ErrorCode == MySqlConnector.MySqlErrorCode.NoReferencedRow2)
                 {
                     string pth = await Utilities.UploadFile(visitor.File, "visitorimages").ConfigureAwait(false);
 
